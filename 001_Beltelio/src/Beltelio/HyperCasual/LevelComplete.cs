@@ -1,0 +1,25 @@
+namespace Beltelio.HyperCasual
+{
+    using UnityEngine;
+    using UnityEngine.UI;
+
+    public class LevelComplete : MonoBehaviour
+    {
+        [SerializeField] Image image;
+
+        public void Show()
+        {
+            image.SetActive(true);
+        }
+
+        public void Hide()
+        {
+            image.SetActive(false);
+        }
+
+        void Start()
+        {
+            image.SetAlpha(0);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class EnvScene : MonoBehaviour
+{
+    [SerializeField]
+    private bool useBackgroundColor;
+    [SerializeField]
+    private Color backgroundColor;
+}

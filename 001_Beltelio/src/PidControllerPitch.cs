@@ -1,0 +1,40 @@
+using System;
+using UnityEngine;
+
+internal class PidControllerPitch
+{
+	public float ErrorSum
+	{
+		get
+		{
+			return this.innerController.ErrorSum;
+		}
+	}
+
+	/// <summary>
+	/// Same wrap-and-clamp scheme as roll, but driven by the forward target. The output lies along
+	/// world up.
+	/// </summary>
+	public Vector3 Update(Quaternion q, Vector3 forwardWorld, float deltaTime)
+	{
+		float num2 = Vector3.Cross(Vector3.up, q.ForwardVector()).y - forwardWorld.y;
+		while (num2 > 3.1415926535897931)
+		{
+			num2 -= 6.2831855f;
+		}
+		while (num2 < -3.1415926535897931)
+		{
+			num2 += 6.2831855f;
+		}
+		// Error and result are negated around the inner controller, as in roll.
+		float num3 = -this.innerController.Update(-(float)num2, deltaTime);
+		return Vector3.up * (float)Math.Max(Math.Min(num3, 3.1415926535897931), -3.1415926535897931);
+	}
+
+	public void ResetError()
+	{
+		this.innerController.ResetError();
+	}
+
+	private PidController1 innerController = new PidController1(6f, 0.5f, 0.2f);
+}

@@ -1,0 +1,34 @@
+using UnityEngine;
+
+public class PidTest : MonoBehaviour
+{
+    [SerializeField]
+    private PidSettings settings;
+
+    [SerializeField]
+    private Rigidbody rotator;
+
+    [SerializeField]
+    private Transform target;
+
+    private PidControllerRotation controller;
+    private PidControllerPitch pitchController;
+    private PidControllerYaw yawController;
+    private PidControllerRoll rollController;
+
+    /// <summary>
+    /// All four controllers are built once, from the same serialized settings object.
+    /// </summary>
+    void Start()
+    {
+        controller = new PidControllerRotation(settings);
+
+        pitchController = new PidControllerPitch(settings);
+        yawController = new PidControllerYaw(settings);
+        rollController = new PidControllerRoll(settings);
+    }
+
+    private void FixedUpdate()
+    {
+    }
+}

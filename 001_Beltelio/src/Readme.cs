@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class Readme : ScriptableObject
+{
+    public Texture2D icon;
+    public string title;
+    public Section[] sections;
+    public bool loadedLayout;
+
+    /// <summary>
+    /// Serializable so the sections array is saved inside the asset.
+    /// </summary>
+    [System.Serializable]
+    public class Section
+    {
+        public string heading, text, linkText, url;
+    }
+}

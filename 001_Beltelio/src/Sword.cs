@@ -1,0 +1,131 @@
+using UnityEngine;
+
+public class Sword : MonoBehaviour
+{
+	public Vector3 TipPosition
+	{
+		get
+		{
+			return this.tipTransform.position;
+		}
+	}
+
+	public void ManualStart(Material bladeMaterial, Player owner)
+	{
+		this.owner = owner;
+		this.SetBladeMaterial(bladeMaterial);
+	}
+
+	public void SetBladeMaterial(Material bladeMaterial)
+	{
+		Renderer[] array = this.bladeRenderers;
+		int i = 0;
+		int num = array.Length;
+		while (i != num)
+		{
+			Renderer renderer = array[i];
+			renderer.sharedMaterial = bladeMaterial;
+			i++;
+		}
+	}
+
+	public void ManualUpdate(float deltaTime)
+	{
+		this.rigidbody.position = this.tipTransform.position;
+		this.rigidbody.rotation = this.tipTransform.rotation;
+		this.trajectory.transform.SetLocalPositionX(this.trajectory.transform.localPosition.x.MoveTowards(this.released ? 0.5f : 0f, deltaTime * 10f));
+	}
+
+	public void OnRelease()
+	{
+		this.bladeRootTransform.gameObject.SetActive(true);
+		this.released = true;
+	}
+
+	private void OnCollisionEnter(Collision collision)
+	{
+	}
+
+	private void OnCollisionStay(Collision collision)
+	{
+		if (Sword.IsDamageContact(collision, this.owner))
+		{
+			Vector3 point = collision.contacts[0].point;
+			this.trajectory.xAxisHit.position = collision.rigidbody.transform.TransformPoint(this.rigidbody.transform.InverseTransformPoint(point));
+			this.trajectory.zAxisHit.position = point;
+		}
+	}
+
+	public static bool IsDamageContact(Collision collision, Player owner)
+	{
+		bool result;
+		if (Sword.IsBladeContact(collision) && Sword.GetSword(collision.collider).owner == owner)
+		{
+			if (Sword.GetSword(collision.collider).owner != null && Sword.GetSword(collision.collider).owner.Dead)
+			{
+				result = true;
+			}
+			else
+			{
+				if (Sword.GetSword(collision.collider).owner != null && Sword.GetSword(collision.collider).owner.MainHp <= 0f)
+				{
+					result = true;
+				}
+				else
+				{
+					if (Sword.GetSword(collision.collider).owner != null && !Sword.GetSword(collision.collider).owner.HasSword)
+					{
+						result = true;
+					}
+					else
+					{
+						result = ((!(Player.GetOwner(collision.rigidbody) != null)) ? (Vector3.Dot(collision.contacts[0].normal, Vector3.up) < 0.5f) : (Player.GetOwner(collision.rigidbody) == owner));
+					}
+				}
+			}
+		}
+		else
+		{
+			result = false;
+		}
+		return result;
+	}
+
+	public static bool IsBladeContact(Collision collision)
+	{
+		return collision.rigidbody && Sword.GetSword(collision.collider) && Sword.GetSword(collision.collider).owner != null;
+	}
+
+	public static Sword GetSword(Collider collider)
+	{
+		Rigidbody component = collider.GetComponent<Rigidbody>();
+		Sword result;
+		if (component)
+		{
+			result = component.GetComponent<Sword>();
+		}
+		else
+		{
+			result = collider.GetComponentInParent<Sword>();
+		}
+		return result;
+	}
+
+	[SerializeField]
+	private Transform tipTransform;
+
+	[SerializeField]
+	private Renderer[] bladeRenderers;
+
+	[SerializeField]
+	private Transform bladeRootTransform;
+
+	[SerializeField]
+	private SwordTrajectory trajectory;
+
+	private Rigidbody rigidbody;
+
+	private Player owner;
+
+	private bool released;
+}

@@ -1,0 +1,18 @@
+using System;
+
+namespace com.adjust.sdk
+{
+    public enum JSONBinaryTag
+    {
+        /// <summary>
+        /// Tags start at 1, so zero is not a named tag.
+        /// </summary>
+        Array = 1,
+        Class = 2,
+        Value = 3,
+        IntValue = 4,
+        DoubleValue = 5,
+        BoolValue = 6,
+        FloatValue = 7
+    }
+}
