@@ -16,6 +16,7 @@ public class ColorSelectionItem : MonoBehaviour {
 		this.parent = parent;
 		this.onSelect = onSelect;
 		button.ManualStart( OnSelect );
+		crystal.ManualStart( bladeMaterialName, null );
 
 		var materials = new Material[ crystal.Renderer.materials.Length ];
 		for( int i = 0; i < materials.Length; i++ ) {
@@ -25,6 +26,7 @@ public class ColorSelectionItem : MonoBehaviour {
 		crystal.Renderer.materials = materials;
 	}
 	public void ManualUpdate( float deltaTime ) {
+		crystal.ManualUpdate( deltaTime );
 	}
 	public void OnSelect( string messageUnused ) {
 		onSelect( this );

@@ -6,4 +6,12 @@ public class EnvScene : MonoBehaviour
     private bool useBackgroundColor;
     [SerializeField]
     private Color backgroundColor;
+
+    public void Apply(Camera camera)
+    {
+        if (useBackgroundColor)
+        {
+            camera.backgroundColor = backgroundColor;
+        }
+    }
 }

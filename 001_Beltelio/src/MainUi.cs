@@ -23,16 +23,21 @@ public class MainUi : MonoBehaviour {
 	private LevelIndexView levelIndexView;
 	[SerializeField]
 	private Instruction instruction;
+	[SerializeField]
+	private VibrationButton vibrationButton;
 
 	public static void SetDebugText( string str ) {
+		instance.debugText.text = str;
 	}
-	public void ManualStart( Action< string > onSwordSelectButtonDown ) {
+	public void ManualStart( Action< string > onSwordSelectButtonDown, IVibrator vibrator ) {
 		instance = this;
 		swordSelectButton.ManualStart( onSwordSelectButtonDown );
 
 		levelComplete.ManualStart();
 
 		instruction.ManualStart();
+
+		vibrationButton.ManunalStart( vibrator.VibrationEnabled, vibrator.HasVibrator, vibrator.SetEnableVibration );
 
 		Show();
 		HideBlackFrame();
@@ -65,6 +70,7 @@ public class MainUi : MonoBehaviour {
 		blackFrame.gameObject.SetActive( false );
 	}
 	public void ManualUpdate( float deltaTime ) {
+		instruction.ManualUpdate( deltaTime );
 		if( blackFrame.gameObject.activeSelf == false ) {
 			return;
 		}

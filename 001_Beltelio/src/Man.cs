@@ -23,6 +23,8 @@ public class Man : MonoBehaviour
 		}
 	}
 
+	public bool Dead { get; private set; }
+
 	public Vector3 SwordHandPosition
 	{
 		get
@@ -80,7 +82,7 @@ public class Man : MonoBehaviour
 	public void ManualStart(Player player, Sword swordPrefab, Material bladeMaterial)
 	{
 		this.player = player;
-		this.swordHand.SetPlayer(player);
+		this.swordHand.ManualStart(player);
 		this.rigidbodies = base.GetComponentsInChildren<Rigidbody>();
 		// Turns off collision between every pair of bodies in this ragdoll, so limbs don't push
 		// each other apart.
@@ -145,6 +147,7 @@ public class Man : MonoBehaviour
 
 	public void OnCutHead()
 	{
+		this.Dead = true;
 		this.headCutEffect.Play();
 	}
 

@@ -3,6 +3,15 @@ using UnityEngine;
 
 internal class PidControllerPitch
 {
+	public PidControllerPitch()
+	{
+	}
+
+	public PidControllerPitch(PidSettings settings)
+	{
+		this.innerController = new PidController1(settings);
+	}
+
 	public float ErrorSum
 	{
 		get
@@ -13,11 +22,11 @@ internal class PidControllerPitch
 
 	/// <summary>
 	/// Same wrap-and-clamp scheme as roll, but driven by the forward target. The output lies along
-	/// world up.
+	/// the rotator's right axis.
 	/// </summary>
 	public Vector3 Update(Quaternion q, Vector3 forwardWorld, float deltaTime)
 	{
-		float num2 = Vector3.Cross(Vector3.up, q.ForwardVector()).y - forwardWorld.y;
+		float num2 = Vector3.Dot(Vector3.Cross(q.ForwardVector(), forwardWorld), q * Vector3.right);
 		while (num2 > 3.1415926535897931)
 		{
 			num2 -= 6.2831855f;
@@ -28,7 +37,7 @@ internal class PidControllerPitch
 		}
 		// Error and result are negated around the inner controller, as in roll.
 		float num3 = -this.innerController.Update(-(float)num2, deltaTime);
-		return Vector3.up * (float)Math.Max(Math.Min(num3, 3.1415926535897931), -3.1415926535897931);
+		return q * Vector3.right * (float)Math.Max(Math.Min(num3, 3.1415926535897931), -3.1415926535897931);
 	}
 
 	public void ResetError()

@@ -3,6 +3,15 @@ using UnityEngine;
 
 internal class PidControllerRoll
 {
+	public PidControllerRoll()
+	{
+	}
+
+	public PidControllerRoll(PidSettings settings)
+	{
+		this.innerController = new PidController1(settings);
+	}
+
 	public float ErrorSum
 	{
 		get
@@ -13,11 +22,11 @@ internal class PidControllerRoll
 
 	/// <summary>
 	/// Wraps the error into [-π, π], feeds the inner controller, and clamps the output to ±π about
-	/// world up.
+	/// the rotator's forward axis.
 	/// </summary>
 	public Vector3 Update(Quaternion q, Vector3 upWorld, float deltaTime)
 	{
-		float num2 = Vector3.Cross(Vector3.up, q.UpwardVector()).y - upWorld.y;
+		float num2 = Vector3.Dot(Vector3.Cross(q.UpwardVector(), upWorld), q.ForwardVector());
 		while (num2 > 3.1415926535897931)
 		{
 			num2 -= 6.2831855f;
@@ -28,7 +37,7 @@ internal class PidControllerRoll
 		}
 		// Both the error and the result are negated around the inner controller.
 		float num3 = -this.innerController.Update(-(float)num2, deltaTime);
-		return Vector3.up * (float)Math.Max(Math.Min(num3, 3.1415926535897931), -3.1415926535897931);
+		return q.ForwardVector() * (float)Math.Max(Math.Min(num3, 3.1415926535897931), -3.1415926535897931);
 	}
 
 	public void ResetError()

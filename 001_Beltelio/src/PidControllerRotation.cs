@@ -2,6 +2,17 @@ using UnityEngine;
 
 internal class PidControllerRotation
 {
+	public PidControllerRotation()
+	{
+	}
+
+	public PidControllerRotation(PidSettings settings)
+	{
+		this.pitchController = new PidControllerPitch(settings);
+		this.yawController = new PidControllerYaw(settings);
+		this.rollController = new PidControllerRoll(settings);
+	}
+
 	/// <summary>
 	/// Packs sums as (roll, yaw, pitch), not the field order below.
 	/// </summary>

@@ -3,6 +3,15 @@ using UnityEngine;
 
 internal class PidControllerYaw
 {
+	public PidControllerYaw()
+	{
+	}
+
+	public PidControllerYaw(PidSettings settings)
+	{
+		this.innerController = new PidController1(settings);
+	}
+
 	public float ErrorSum
 	{
 		get

@@ -28,7 +28,11 @@ public class PidTest : MonoBehaviour
         rollController = new PidControllerRoll(settings);
     }
 
+    /// <summary>
+    /// The controllers' torque turns the rotator towards the target's orientation.
+    /// </summary>
     private void FixedUpdate()
     {
+        rotator.AddTorque(controller.Update(rotator.rotation, target.forward, target.up, Time.fixedDeltaTime));
     }
 }

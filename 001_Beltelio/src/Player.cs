@@ -10,7 +10,7 @@ public class Player : MonoBehaviour
 	{
 		get
 		{
-			return Vector3.zero;
+			return this.man.CalcUpperBodyMassCenter();
 		}
 	}
 
@@ -18,7 +18,7 @@ public class Player : MonoBehaviour
 	{
 		get
 		{
-			return Vector3.zero;
+			return this.man.SwordHandPosition;
 		}
 	}
 
@@ -26,7 +26,7 @@ public class Player : MonoBehaviour
 	{
 		get
 		{
-			return Vector3.zero;
+			return this.man.GetSwordTipPosition();
 		}
 	}
 
@@ -34,7 +34,7 @@ public class Player : MonoBehaviour
 	{
 		get
 		{
-			return null;
+			return this.man.SwordObject;
 		}
 	}
 
@@ -42,7 +42,7 @@ public class Player : MonoBehaviour
 	{
 		get
 		{
-			return 0f;
+			return this.settings.attack;
 		}
 	}
 
@@ -82,7 +82,7 @@ public class Player : MonoBehaviour
 	{
 		get
 		{
-			return false;
+			return this.man.HasSword;
 		}
 	}
 
@@ -90,7 +90,7 @@ public class Player : MonoBehaviour
 	{
 		get
 		{
-			return null;
+			return this.bladeMaterial;
 		}
 	}
 
@@ -100,10 +100,12 @@ public class Player : MonoBehaviour
 		this.index = index;
 		this.settings = settings;
 		this.vibrator = vibrator;
-		if (swordPrefabOverride)
-		{
-			this.EquipSword(swordPrefabOverride, bladeMaterial);
-		}
+		this.hp = new Player.Hp();
+		this.swordPositionController = new PidController3(settings.swordPositionPidSettings);
+		this.man.ManualStart(this, null, null);
+		this.swordControlOffset = this.man.SwordHandPosition - base.transform.position;
+		// Without an override the default sword is equipped.
+		this.EquipSword(swordPrefabOverride, bladeMaterial);
 		if (helmetPrefab)
 		{
 			this.EquipHelmet(helmetPrefab);
@@ -117,6 +119,14 @@ public class Player : MonoBehaviour
 		{
 			this.swordPrefab = this.defaultSwordPrefab;
 		}
+		this.bladeMaterial = newBladeMaterial;
+		if (this.man.HasSword)
+		{
+			UnityEngine.Object.Destroy(this.man.SwordObject);
+			this.man.ReleaseSword();
+		}
+		this.man.EquipSword(this.swordPrefab, newBladeMaterial);
+		this.man.SwordObject.GetComponent<Sword>().ManualStart(newBladeMaterial, this);
 		this.hp.main = this.settings.hp.main;
 		this.hp.head = this.settings.hp.head;
 		this.hp.leftUpperArm = this.settings.hp.upperArm;
@@ -143,15 +153,35 @@ public class Player : MonoBehaviour
 
 	public void GetBodyPartViewPositions(List<Vector3> pointsOut, float radius)
 	{
-		this.GetBodyPartViewPositions(this.man.Head, pointsOut, radius);
+		this.GetBodyPartViewPositions(this.man.Parts.Head, pointsOut, radius);
 	}
 
+	/// <summary>
+	/// While playing, a PID force drives the sword hand towards the player's position plus the sword
+	/// control offset.
+	/// </summary>
 	public void ManualFixedUpdate(float deltaTime, Vector3 opponentCenter)
 	{
+		if (!this.playable || this.Dead || this.hp.main <= 0f)
+		{
+			return;
+		}
+		this.swordPositionGoal = base.transform.position + this.swordControlOffset;
+		Rigidbody hand = this.man.SwordHandRigidbody;
+		hand.AddForce(this.swordPositionController.Update(this.swordPositionGoal - hand.position, deltaTime));
 	}
 
+	/// <summary>
+	/// A fallen player lets go of the sword.
+	/// </summary>
 	public void ManualUpdate(float deltaTime)
 	{
+		this.man.ManualUpdate(deltaTime);
+		if (this.Dead || this.hp.main <= 0f)
+		{
+			this.deadTimer += deltaTime;
+			this.ReleaseSword();
+		}
 	}
 
 	public void OnStartPlay(Vector3 startPoint)
@@ -167,19 +197,86 @@ public class Player : MonoBehaviour
 
 	public void ReleaseSword()
 	{
+		if (!this.man.HasSword)
+		{
+			return;
+		}
+		Sword sword = this.man.SwordObject.GetComponent<Sword>();
+		this.man.ReleaseSword();
+		sword.Grab(null, false, Vector3.zero);
+		sword.OnRelease();
 	}
 
+	/// <summary>
+	/// This player's blade touched something: another player's body part takes the attack.
+	/// </summary>
 	public void OnSwordHit(Collision collision)
 	{
+		this.Strike(collision, this.AttackFactor, true);
 	}
 
+	/// <summary>
+	/// A blade kept in a body goes on cutting, at the attack per second.
+	/// </summary>
 	public void OnSwordStay(Collision collision)
 	{
+		this.Strike(collision, this.AttackFactor * Time.fixedDeltaTime, false);
 	}
 
+	/// <summary>
+	/// The part and the main HP lose the attack; the head is cut when its HP runs out. Returns whether
+	/// the damage was lethal.
+	/// </summary>
 	public bool OnDamage(Rigidbody rigidbody, float attackFactor)
 	{
-		return false;
+		if (this.Dead || this.hp.main <= 0f)
+		{
+			return false;
+		}
+		Man.BodyParts parts = this.man.Parts;
+		if (rigidbody == parts.Head)
+		{
+			this.hp.head -= attackFactor;
+			if (this.hp.head <= 0f)
+			{
+				this.Cut(rigidbody);
+			}
+		}
+		else if (rigidbody == parts.RightHand || rigidbody == this.man.SwordHandRigidbody) this.hp.rightHand -= attackFactor;
+		else if (rigidbody == parts.LeftHand) this.hp.leftHand -= attackFactor;
+		else if (rigidbody == parts.RightForearm) this.hp.rightForearm -= attackFactor;
+		else if (rigidbody == parts.LeftForearm) this.hp.leftForearm -= attackFactor;
+		else if (rigidbody == parts.RightUpperArm) this.hp.rightUpperArm -= attackFactor;
+		else if (rigidbody == parts.LeftUpperArm) this.hp.leftUpperArm -= attackFactor;
+		else if (rigidbody == parts.RightLeg) this.hp.rightLeg -= attackFactor;
+		else if (rigidbody == parts.LeftLeg) this.hp.leftLeg -= attackFactor;
+		else if (rigidbody == parts.RightFoot) this.hp.rightFoot -= attackFactor;
+		else if (rigidbody == parts.LeftFoot) this.hp.leftFoot -= attackFactor;
+		this.hp.main -= attackFactor;
+		bool lethal = this.Dead || this.hp.main <= 0f;
+		if (lethal)
+		{
+			this.vibrator.VibrateStrong();
+		}
+		else
+		{
+			this.vibrator.VibrateWeak();
+		}
+		return lethal;
+	}
+
+	private void Strike(Collision collision, float attack, bool hit)
+	{
+		Player victim = collision.rigidbody ? Player.GetOwner(collision.rigidbody) : null;
+		if (!this.playable || victim == null || victim == this || victim.Dead || victim.MainHp <= 0f)
+		{
+			return;
+		}
+		bool lethal = victim.OnDamage(collision.rigidbody, attack);
+		if (hit || lethal)
+		{
+			this.level.OnHit(collision.contacts[0].point, lethal);
+		}
 	}
 
 	private void GetBodyPartViewPositions(Rigidbody rigidbody, List<Vector3> pointsOut, float radius)
@@ -190,6 +287,11 @@ public class Player : MonoBehaviour
 
 	private void Cut(Rigidbody rigidbody)
 	{
+		if (rigidbody == this.man.Parts.Head)
+		{
+			rigidbody.isKinematic = false;
+			this.man.OnCutHead();
+		}
 	}
 
 	private void EquipHelmet(Helmet prefab)
@@ -199,6 +301,7 @@ public class Player : MonoBehaviour
 		{
 			helmet.gameObject.SetActive(false);
 		}
+		this.helmet = UnityEngine.Object.Instantiate<Helmet>(prefab, this.man.Parts.Head.transform);
 	}
 
 	[SerializeField]

@@ -56,6 +56,10 @@ public class BSpline1d : BSplineBase<float>, ISpline1d
 
 public class BSpline3d : BSplineBase<Vector3>, ISpline3d
 {
+    public BSpline3d(IList<Vector3> points, int order) : base(points, order)
+    {
+    }
+
     public override Vector3 Evaluate(float t)
     {
         return base.Evaluate(t);

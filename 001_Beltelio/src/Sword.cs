@@ -10,6 +10,32 @@ public class Sword : MonoBehaviour
 		}
 	}
 
+	public Transform BladeTip
+	{
+		get
+		{
+			return this.tipTransform;
+		}
+	}
+
+	public Collider Collider
+	{
+		get
+		{
+			return base.GetComponentInChildren<Collider>();
+		}
+	}
+
+	/// <summary>
+	/// Grabbed, the tip transform goes to the hand, and ManualUpdate brings the sword to it; let go,
+	/// the tip transform comes back to the sword.
+	/// </summary>
+	public void Grab(SwordHand hand, bool grab, Vector3 grabPoint)
+	{
+		this.rigidbody = base.GetComponent<Rigidbody>();
+		this.tipTransform.SetParent(grab ? hand.transform : base.transform, true);
+	}
+
 	public void ManualStart(Material bladeMaterial, Player owner)
 	{
 		this.owner = owner;
@@ -40,10 +66,15 @@ public class Sword : MonoBehaviour
 	{
 		this.bladeRootTransform.gameObject.SetActive(true);
 		this.released = true;
+		this.rigidbody.isKinematic = false;
 	}
 
 	private void OnCollisionEnter(Collision collision)
 	{
+		if (this.owner != null)
+		{
+			this.owner.OnSwordHit(collision);
+		}
 	}
 
 	private void OnCollisionStay(Collision collision)
@@ -53,6 +84,10 @@ public class Sword : MonoBehaviour
 			Vector3 point = collision.contacts[0].point;
 			this.trajectory.xAxisHit.position = collision.rigidbody.transform.TransformPoint(this.rigidbody.transform.InverseTransformPoint(point));
 			this.trajectory.zAxisHit.position = point;
+		}
+		if (this.owner != null)
+		{
+			this.owner.OnSwordStay(collision);
 		}
 	}
 

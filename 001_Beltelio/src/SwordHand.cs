@@ -18,6 +18,28 @@ public class SwordHand : MonoBehaviour
 		}
 	}
 
+	public Collider Collider
+	{
+		get
+		{
+			return this.rigidbody.GetComponent<Collider>();
+		}
+	}
+
+	public void SetSword(Sword sword, bool hasSword, Vector3 grabPoint)
+	{
+		this.sword = sword;
+		this.hasSword = hasSword;
+	}
+
+	public void ManualUpdate(float deltaTime)
+	{
+		if (this.sword != null)
+		{
+			this.sword.ManualUpdate(deltaTime);
+		}
+	}
+
 	public void ReleaseSword()
 	{
 		this.hasSword = false;
@@ -42,4 +64,6 @@ public class SwordHand : MonoBehaviour
 	private Player player;
 
 	private bool hasSword;
+
+	private Sword sword;
 }

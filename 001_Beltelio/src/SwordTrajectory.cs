@@ -13,6 +13,8 @@ public class SwordTrajectory : MonoBehaviour {
 	private MeshRenderer renderer;
 	[SerializeField]
 	private MeshFilter meshFilter;
+	public Transform xAxisHit;
+	public Transform zAxisHit;
 	private Vector3[] tipTrajectory;
 	private Vector3[] rootTrajectory;
 	private DateTime[] times;

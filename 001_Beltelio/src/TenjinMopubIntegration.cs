@@ -21,7 +21,7 @@ public class TenjinMopubIntegration
 		Debug.LogFormat("AppLevelImpressionData applovinImpressionData");
 		MaxSdkCallbacks.OnAdRevenuePaidEvent += (_, impressionData) =>
 		{
-			string jsonString = string.Empty;
+			string jsonString = JsonUtility.ToJson(impressionData);
 
 			callback(jsonString);
 		};

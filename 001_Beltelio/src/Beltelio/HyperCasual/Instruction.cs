@@ -15,6 +15,11 @@ namespace Beltelio.HyperCasual
 
         float time;
 
+        public void ManualStart()
+        {
+            time = 0f;
+        }
+
         public void Show()
         {
             root.SetActive(true);

@@ -17,7 +17,7 @@ namespace Beltelio.HyperCasual
             image.SetActive(false);
         }
 
-        void Start()
+        public void ManualStart()
         {
             image.SetAlpha(0);
         }

@@ -82,6 +82,16 @@ namespace Beltelio.HyperCasual
             loading = !rewardedReady;
         }
 
+        public void Show()
+        {
+            gameObject.SetActive(true);
+        }
+
+        public void Hide()
+        {
+            gameObject.SetActive(false);
+        }
+
         public void Reset()
         {
             Release();

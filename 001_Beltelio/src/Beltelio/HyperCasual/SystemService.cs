@@ -113,6 +113,14 @@ namespace Beltelio.HyperCasual
             /// <param name="urpDpi"></param>
             public void Verify(float urpDpi)
             {
+                if (testGroupValues == null)
+                {
+                    testGroupValues = new List<string>();
+                }
+                if (this.urpDpi <= 0)
+                {
+                    this.urpDpi = urpDpi;
+                }
             }
         }
 
@@ -139,12 +147,13 @@ namespace Beltelio.HyperCasual
 
         private SaveData saveData;
 
-        private FirebaseWrapper firebase;
+        private FirebaseWrapper firebase = new FirebaseWrapper();
 
         private FileWriter fileWriter;
 
         private DebugMenuBase debugMenu;
 
+        [SerializeField]
         private FpsView fpsView;
 
         private float renderScale;
@@ -275,6 +284,11 @@ namespace Beltelio.HyperCasual
             onTestGroupAssign?.Invoke();
 
             Application.logMessageReceived += OnLogReceived;
+
+            if (hiddenCommand != null)
+            {
+                hiddenCommand.onMatch = ShowDebugMenu;
+            }
         }
 
         /// <summary>
@@ -437,7 +451,7 @@ namespace Beltelio.HyperCasual
         {
             if (fpsView != null) 
             {
-                fpsView.SetEnableFpsView(enabled);
+                if (enabled) fpsView.Show(this); else fpsView.Hide();
             }            
         }
         /// <summary>
@@ -588,16 +602,10 @@ namespace Beltelio.HyperCasual
 
         private void Update()
         {
-            if (hiddenCommand != null && hiddenCommand.IsActivated())
-            {
-                ShowDebugMenu();
-            }
-
             if (fpsView != null)
             {
                 double frameTime = Time.unscaledDeltaTime;
                 TryChangeResolution(frameTime);
-                fpsView.SetFrameTime(frameTime, renderScale, Screen.width, Screen.height);
             }
         }
 
@@ -725,8 +733,8 @@ namespace Beltelio.HyperCasual
             InitializeFirebase(isInChina);
 
             if (File.Exists(Path.Combine(Application.persistentDataPath, "log.txt"))){
-                fileWriter = new FileWriter(Path.Combine(Application.persistentDataPath, "log.txt"));
-                WriteRemoteConfigLog();
+                fileWriter = new FileWriter();
+                WriteRemoteConfigLog(Path.Combine(Application.persistentDataPath, "log.txt"));
             }
 
             adService.Initialize();
@@ -750,11 +758,6 @@ namespace Beltelio.HyperCasual
             {
                 soundManager.Play(CommonSE.Title);
             }            
-        }
-
-        private IEnumerator CoShowGdprDialog()
-        {
-            yield return GDPRConsentDialog.Show(soundManager);
         }
 
         private void InitializeFirebase(bool isInChina)
@@ -819,7 +822,9 @@ namespace Beltelio.HyperCasual
             if (debugMenu == null)
             {                
                 debugMenu = Instantiate(debugMenuPrefab, canvasTransform);
+                debugMenu.ManualStart(this);
             }
+            debugMenu.Show();
         }
 
         /// <summary>
@@ -853,15 +858,17 @@ namespace Beltelio.HyperCasual
 
         }
 
-        void WriteRemoteConfigLog() 
+        void WriteRemoteConfigLog(string path) 
         {
+            var lines = new List<string>();
             foreach (var val in RemoteConfig.GetInstance().GetRemoteInfo()) 
             {
                 if(!(val.Value.Source == ValueSource.StaticValue)) 
                 {
-                    fileWriter.enqueue($"{val.Key}: {System.Text.Encoding.UTF8.GetString(val.Value.RawBytes)}");
+                    lines.Add($"{val.Key}: {System.Text.Encoding.UTF8.GetString(val.Value.RawBytes)}");
                 }
             }
+            fileWriter.SaveAsync(path, string.Join("\n", lines), e => { if (e != null) Debug.LogException(e); });
         }
     }
 }

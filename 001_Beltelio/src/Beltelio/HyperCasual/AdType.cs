@@ -1,0 +1,9 @@
+namespace Beltelio.HyperCasual
+{
+    public enum AdType
+    {
+        Interstitial = 0,
+        Rewarded = 1,
+        Banner = 2,
+    }
+}
