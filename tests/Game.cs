@@ -18,6 +18,9 @@ public class Game : IDisposable
         Console.SetOut(output);
     }
 
+    /// <summary>All that the run printed so far.</summary>
+    public string Output => output.ToString();
+
     public Game Start(string scene)
     {
         Program.Start(scene);
