@@ -26,6 +26,7 @@ public class FightTests
         var level = Object.FindObjectOfType<Level>();
         Assert.Same(level.Enemy, level.Winner);
         Assert.Contains("[Vibrator] timings 0,80", output);
+        Assert.NotNull(level.Enemy.GetComponentInChildren<Helmet>());
     }
 
     static (Player player, Man.BodyParts parts) Fighter(Game game)

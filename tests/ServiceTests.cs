@@ -36,6 +36,16 @@ public class ServiceTests
     }
 
     [Fact]
+    public void SoundsPlayByNameWhileSoundIsOn()
+    {
+        using var game = new Game().Start("main");
+        Assert.Contains("[Audio] Title", game.Run("frames 1"));
+        Service.SoundManager.SetEnableSound(false);
+        Service.SoundManager.Play("Title");
+        Assert.Equal(1, game.Output.Split("[Audio]").Length - 1);
+    }
+
+    [Fact]
     public void InterstitialAndRewardedAdsAreShownCountedAndLogged()
     {
         using var game = new Game().Start("main");
