@@ -122,8 +122,9 @@ public class Player : MonoBehaviour
 		this.bladeMaterial = newBladeMaterial;
 		if (this.man.HasSword)
 		{
-			UnityEngine.Object.Destroy(this.man.SwordObject);
-			this.man.ReleaseSword();
+			GameObject oldSword = this.man.SwordObject;
+			this.ReleaseSword();
+			UnityEngine.Object.Destroy(oldSword);
 		}
 		this.man.EquipSword(this.swordPrefab, newBladeMaterial);
 		this.man.SwordObject.GetComponent<Sword>().ManualStart(newBladeMaterial, this);
@@ -268,7 +269,7 @@ public class Player : MonoBehaviour
 	private void Strike(Collision collision, float attack, bool hit)
 	{
 		Player victim = collision.rigidbody ? Player.GetOwner(collision.rigidbody) : null;
-		if (!this.playable || victim == null || victim == this || victim.Dead || victim.MainHp <= 0f)
+		if (!this.playable || victim == null || victim == this || victim.Dead || victim.MainHp <= 0f || Sword.IsBladeContact(collision))
 		{
 			return;
 		}

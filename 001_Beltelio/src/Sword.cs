@@ -27,12 +27,16 @@ public class Sword : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Grabbed, the tip transform goes to the hand, and ManualUpdate brings the sword to it; let go,
-	/// the tip transform comes back to the sword.
+	/// Grabbed, the sword goes beside the hand and its tip transform into the hand, and ManualUpdate
+	/// brings the sword to it; let go, the tip transform comes back to the sword.
 	/// </summary>
 	public void Grab(SwordHand hand, bool grab, Vector3 grabPoint)
 	{
 		this.rigidbody = base.GetComponent<Rigidbody>();
+		if (grab)
+		{
+			base.transform.SetParent(hand.transform.parent, true);
+		}
 		this.tipTransform.SetParent(grab ? hand.transform : base.transform, true);
 	}
 
