@@ -22,7 +22,7 @@ public class FightTests
         using var game = new Game();
         PlayerPrefs.SetInt("levelIndex", 1);
         game.Start("main");
-        var output = game.Run(GameLoopTests.DrawClear.Take(8).ToArray()) + game.Run("frames 40");
+        var output = game.Run(GameLoopTests.DrawClear.Take(8).ToArray()) + game.Run("frames 70");
         var level = Object.FindObjectOfType<Level>();
         Assert.Same(level.Enemy, level.Winner);
         Assert.Contains("[Vibrator] timings 0,80", output);

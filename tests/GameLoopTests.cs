@@ -60,11 +60,13 @@ public class GameLoopTests
     public void TheEnvSceneChangesEveryEnvSceneChangeIntervalLevels()
     {
         using var game = new Game().Start("main");
-        Scenes.Set(Object.FindObjectOfType<Main>(), "envSceneChangeInterval", 1);
         game.Run("frames 1");
-        Assert.Equal("EnvDay", Object.FindObjectOfType<EnvScene>().name);
-        game.Run(DrawThroughEnemy);
-        game.Run("tap DeclineButton", "frames 100");
+        for (int level = 0; level < 2; level++)
+        {
+            Assert.Equal("EnvDay", Object.FindObjectOfType<EnvScene>().name);
+            game.Run(DrawThroughEnemy);
+            game.Run("tap DeclineButton", "frames 100");
+        }
         Assert.Equal("EnvNight", Object.FindObjectOfType<EnvScene>().name);
         Assert.Equal(new Color(0.1f, 0.1f, 0.3f), Camera.main.backgroundColor);
     }
