@@ -33,8 +33,6 @@ namespace UnityEngine
             else if (mode == ForceMode.Acceleration) torque += t * mass;
             else angularVelocity += mode == ForceMode.Impulse ? t / mass : t;
         }
-        public void MovePosition(Vector3 p) => position = p;
-        public void MoveRotation(Quaternion q) => rotation = q;
     }
 
     public abstract class Collider : Component
@@ -62,8 +60,6 @@ namespace UnityEngine
         public Collider collider { get; internal set; }
         public Rigidbody rigidbody { get; internal set; }
         public ContactPoint[] contacts { get; internal set; }
-        public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
     }
 
     public static class Physics

@@ -10,7 +10,6 @@ namespace UnityEngine
     {
         public Color color = Color.white;
         public Material() { }
-        public Material(Material source) { name = source.name; color = source.color; }
     }
 
     public class Texture2D : Object { }
@@ -101,7 +100,6 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public float volume = 1f;
         public void PlayOneShot(AudioClip clip) => Console.WriteLine($"[Audio] {clip.name}");
     }
 

@@ -43,11 +43,8 @@ namespace UnityEngine
         public static int touchCount => 0;
         public static Touch GetTouch(int i) => throw new ArgumentOutOfRangeException(nameof(i));
         public static bool GetKeyDown(KeyCode k) => down.Contains(k);
-        public static bool GetKey(KeyCode k) => held.Contains(k);
-        public static bool GetMouseButton(int b) => b == 0 && mouseHeld;
         /// <summary>Stand-in only: a key pressed (and the text it types) until Release.</summary>
         public static void Press(KeyCode k, string typed = "") { held.Add(k); down.Add(k); inputString = typed; }
-        public static void Type(string typed) { inputString = typed; }
         public static void Release() { held.Clear(); inputString = ""; }
         internal static void EndFrame() { down.Clear(); }
         internal static void Reset() { held.Clear(); down.Clear(); inputString = ""; mouseHeld = false; mousePosition = Vector3.zero; }
@@ -109,7 +106,6 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out var v) ? int.Parse(v) : defaultValue;
         public static void SetString(string key, string value) { Values[key] = value; Save(); }
         public static void SetInt(string key, int value) => SetString(key, value.ToString());
-        public static void DeleteAll() { Values.Clear(); Save(); }
         public static void Save()
         {
             Directory.CreateDirectory(Application.persistentDataPath);
