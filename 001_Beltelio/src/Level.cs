@@ -112,10 +112,6 @@ public class Level : MonoBehaviour
         {
             player.ManualUpdate(deltaTime);
         }
-        heroSwordTipVelocity = (hero.SwordTipPosition - prevHeroSwordTipPosition) / Mathf.Max(deltaTime, 1e-4f);
-        enemySwordTipVelocity = (Enemy.SwordTipPosition - prevEnemySwordTipPosition) / Mathf.Max(deltaTime, 1e-4f);
-        prevHeroSwordTipPosition = hero.SwordTipPosition;
-        prevEnemySwordTipPosition = Enemy.SwordTipPosition;
     }
 
     public void ManualFixedUpdate(float deltaTime)
