@@ -77,7 +77,7 @@ public static class Program
 
     static GameObject Find(string name) => GameObject.Find(name) ?? throw new ArgumentException($"no active object named {name}");
 
-    /// <summary>Prints the screen: the active UI objects and their texts, and the drawn lines.</summary>
+    /// <summary>Prints the screen: the active UI objects and their texts, the drawn lines and the swords' trails.</summary>
     public static void Show()
     {
         Console.WriteLine($"--- frame {Time.frameCount}");
@@ -90,6 +90,10 @@ public static class Program
         foreach (var line in UnityEngine.Object.FindObjectsOfType<LineRenderer>())
         {
             Console.WriteLine($"{line.name}: {line.positionCount} points");
+        }
+        foreach (var trail in UnityEngine.Object.FindObjectsOfType<SwordTrajectory>().Where(t => t.GetComponent<MeshFilter>().mesh != null))
+        {
+            Console.WriteLine($"{trail.GetComponentInParent<Player>().name} sword trail: {trail.GetComponent<MeshFilter>().mesh.vertices.Count} vertices");
         }
         foreach (var item in UnityEngine.Object.FindObjectsOfType<SwordSelectionItem>())
         {

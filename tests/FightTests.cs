@@ -17,6 +17,15 @@ public class FightTests
     }
 
     [Fact]
+    public void EachFightersSwordLeavesATrailOfItsRecentFramesWhilePlaying()
+    {
+        using var game = new Game().Start("main");
+        var screen = game.Run(GameLoopTests.DrawThroughEnemy.Take(14).Append("frames 15").Append("show").ToArray());
+        Assert.Contains("Hero sword trail: 40 vertices", screen);
+        Assert.Contains("Enemy sword trail: 40 vertices", screen);
+    }
+
+    [Fact]
     public void AClearPathLeavesTheOutcomeToTheEnemysLocus()
     {
         using var game = new Game();

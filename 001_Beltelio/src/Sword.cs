@@ -44,6 +44,7 @@ public class Sword : MonoBehaviour
 	{
 		this.owner = owner;
 		this.SetBladeMaterial(bladeMaterial);
+		this.trajectory.ManualStart(bladeMaterial, this.tipTransform, this.bladeRootTransform);
 	}
 
 	public void SetBladeMaterial(Material bladeMaterial)
@@ -64,6 +65,7 @@ public class Sword : MonoBehaviour
 		this.rigidbody.position = this.tipTransform.position;
 		this.rigidbody.rotation = this.tipTransform.rotation;
 		this.trajectory.transform.SetLocalPositionX(this.trajectory.transform.localPosition.x.MoveTowards(this.released ? 0.5f : 0f, deltaTime * 10f));
+		this.trajectory.ManualUpdate(deltaTime, this.tipTransform, this.bladeRootTransform);
 	}
 
 	public void OnRelease()
