@@ -400,8 +400,6 @@ public static class SplineUtility
 	/// <summary>
 	/// The interval is passed by read-only reference, and the generic constraint lets struct
 	/// intervals be called through the interface without boxing.
-	/// </summary>
-	/// <summary>
 	/// Largest distance of points[beginIndex..endIndex] from the interval, the points spread evenly in
 	/// time over it.
 	/// </summary>
