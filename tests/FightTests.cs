@@ -26,6 +26,16 @@ public class FightTests
     }
 
     [Fact]
+    public void TheTrailHoldsEachRecentFrameFromTheStartAndIndexesOnlyItsVertices()
+    {
+        using var game = new Game().Start("main");
+        game.Run("frames 3");
+        var mesh = Object.FindObjectOfType<Level>().Hero.SwordObject.GetComponentInChildren<MeshFilter>().mesh;
+        Assert.True(mesh.vertices.Count > 4);
+        Assert.True(mesh.indices.Max() < mesh.vertices.Count);
+    }
+
+    [Fact]
     public void AClearPathLeavesTheOutcomeToTheEnemysLocus()
     {
         using var game = new Game();
@@ -69,8 +79,26 @@ public class FightTests
         Assert.True(enemy.OnDamage(parts.LeftLeg, 40f));
         Assert.False(enemy.Dead);
         Assert.Equal(0f, enemy.MainHp);
+        var tip = enemy.SwordTipPosition;
         game.Run("frames 1");
         Assert.False(enemy.HasSword);
+        Assert.True(tip == enemy.SwordTipPosition);
+    }
+
+    [Fact]
+    public void AnArmedFightersSwordMarksWhereADownedOpponentsBladeMeetsIt()
+    {
+        using var game = new Game();
+        var (enemy, _) = Fighter(game);
+        var hero = Object.FindObjectOfType<Level>().Hero;
+        var heroMark = Scenes.Get<SwordTrajectory>(hero.SwordObject.GetComponent<Sword>(), "trajectory").zAxisHit;
+        var enemyMark = Scenes.Get<SwordTrajectory>(enemy.SwordObject.GetComponent<Sword>(), "trajectory").zAxisHit;
+        var (heroBefore, enemyBefore) = (heroMark.position, enemyMark.position);
+        enemy.transform.position += hero.SwordObject.transform.position - enemy.SwordObject.transform.position;
+        enemy.DebugKill();
+        game.Run("frames 2");
+        Assert.False(heroMark.position == heroBefore);
+        Assert.True(enemyMark.position == enemyBefore);
     }
 
     [Theory]

@@ -1,3 +1,5 @@
+using System.Globalization;
+using System.Text.RegularExpressions;
 using Beltelio.HyperCasual;
 using UnityEngine;
 using Xunit;
@@ -27,6 +29,8 @@ public class GameLoopTests
         using var game = new Game().Start("main");
         var output = game.Run(DrawThroughEnemy);
         Assert.Contains("level_end character=Player, level=0, success=1", output);
+        var reported = double.Parse(Regex.Match(output, @"level_end .*total_play_time=([^,]+)").Groups[1].Value, CultureInfo.InvariantCulture);
+        Assert.Equal(Scenes.Get<double>(Scenes.Get<object>(Object.FindObjectOfType<SystemService>(), "saveData"), "totalPlayTime"), reported, 3);
         Assert.Contains("LevelCompleteImage", game.Run("show"));
         Assert.Equal(1, PlayerPrefs.GetInt("levelIndex"));
         game.Run("tap DeclineButton", "frames 100");

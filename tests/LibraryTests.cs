@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using Beltelio;
 using UnityEngine;
@@ -48,6 +49,14 @@ public class LibraryTests
         FileWriter.LoadBinaryAsync(path, (b, e) => { bytes = b; loaded.Set(); });
         Assert.True(loaded.Wait(2000));
         Assert.Equal("saved text", System.Text.Encoding.UTF8.GetString(bytes));
+        var writer = new FileWriter();
+        string seen = null;
+        using var both = new CountdownEvent(2);
+        writer.SaveAsync(path, "first", e => { seen = File.ReadAllText(path); both.Signal(); });
+        writer.SaveAsync(path, "second", e => both.Signal());
+        Assert.True(both.Wait(2000));
+        Assert.Equal("first", seen);
+        Assert.Equal("second", File.ReadAllText(path));
         loaded.Reset();
         FileWriter.LoadBinaryAsync(path + ".missing", (b, e) => { bytes = b; error = e; loaded.Set(); });
         Assert.True(loaded.Wait(2000));
@@ -65,5 +74,18 @@ public class LibraryTests
         Assert.Equal("-2i", x1.ToString());
         new Complex(3, 4).Sqrt(out x0, out _);
         Assert.Equal("2 + i", x0.ToString());
+        new Complex(-8).CubicRoot(out var root0, out _, out _);
+        Assert.Equal("-2", root0.ToString());
+        foreach (var z in new[] { new Complex(8), new Complex(-8), new Complex(3, 4) })
+        {
+            z.CubicRoot(out root0, out var root1, out var root2);
+            z.CubicRoot(out Complex root);
+            Assert.Equal(root0, root);
+            foreach (var cube in new[] { root0, root1, root2 }.Select(x => Complex.CreateMul(Complex.CreateMul(x, x), x)))
+            {
+                Assert.Equal(z.r, cube.r, 3);
+                Assert.Equal(z.i, cube.i, 3);
+            }
+        }
     }
 }

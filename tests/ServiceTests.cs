@@ -90,11 +90,14 @@ public class ServiceTests
     public void ARenderPipelineAssetIsChosenFromTheFrameTime(float frameLength, float renderScale)
     {
         using var game = new Game();
+        Application.targetFrameRate = 60;
+        game.Start("main").Run("frames 2");
         Time.frameLength = frameLength;
         try
         {
-            game.Start("main").Run("frames 2");
+            game.Run("frames 2");
             Assert.Equal(renderScale, ((UniversalRenderPipelineAsset)QualitySettings.renderPipeline).renderScale);
+            Assert.Equal(60, Application.targetFrameRate);
         }
         finally
         {

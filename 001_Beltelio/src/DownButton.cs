@@ -41,6 +41,7 @@ public class DownButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandler,
 		dragged = false;
 	}
 	public void OnPointerDown( PointerEventData eventData ) {
+		dragged = false;
 		if( useClick ) {
 			return;
 		}

@@ -92,7 +92,7 @@ public class Man : MonoBehaviour
 			for (int j = 0; j < this.rigidbodies.Length; j++)
 			{
 				Collider component2 = this.rigidbodies[j].GetComponent<Collider>();
-				if (component2 != null)
+				if (component != null && component2 != null)
 				{
 					Physics.IgnoreCollision(component, component2);
 				}
@@ -138,7 +138,7 @@ public class Man : MonoBehaviour
 		// Kinematic bodies are skipped, so the sword still collides with them.
 		for (int j = 0; j < this.rigidbodies.Length; j++)
 		{
-			if (!this.rigidbodies[j].isKinematic)
+			if (!this.rigidbodies[j].isKinematic && this.rigidbodies[j].GetComponent<Collider>() != null)
 			{
 				Physics.IgnoreCollision(this.sword.Collider, this.rigidbodies[j].GetComponent<Collider>());
 			}
@@ -157,6 +157,7 @@ public class Man : MonoBehaviour
 	/// </summary>
 	public void ReleaseSword()
 	{
+		this.handToSwordTipLocal = this.ConvertWorldPointToSwordHandLocalOffset(this.sword.BladeTip.position);
 		this.swordHand.SetSword(null, false, Vector3.zero);
 		this.sword = null;
 	}

@@ -100,7 +100,7 @@ public class Sword : MonoBehaviour
 	public static bool IsDamageContact(Collision collision, Player owner)
 	{
 		bool result;
-		if (Sword.IsBladeContact(collision) && Sword.GetSword(collision.collider).owner == owner)
+		if (Sword.IsBladeContact(collision) && Sword.GetSword(collision.collider).owner != owner)
 		{
 			if (Sword.GetSword(collision.collider).owner != null && Sword.GetSword(collision.collider).owner.Dead)
 			{

@@ -69,7 +69,7 @@ public class SwordTrajectory : MonoBehaviour {
 		
 		vertices.Clear();
 		var now = DateTime.Now;
-		for( int p = pointIndex; p < pointIndex + pointCapacity; p++ ) {
+		for( int p = pointIndex + pointCapacity - 1; p >= pointIndex; p-- ) {
 			int point = p % pointCapacity;
 			Vector3 position = tipTrajectory[ point ];
 			
@@ -86,7 +86,7 @@ public class SwordTrajectory : MonoBehaviour {
 		}
 
 		mesh.SetVertices( vertices );
-		mesh.SetIndices( indices.ToArray(), MeshTopology.Triangles, 0 );
+		mesh.SetIndices( indices.GetRange( 0, ( vertices.Count / 4 - 1 ) * 6 ).ToArray(), MeshTopology.Triangles, 0 );
 		meshFilter.mesh = mesh;
 	}
 }

@@ -84,9 +84,9 @@ namespace Beltelio
             // whatever i is.
             if (r == Mathf.NegativeInfinity)
             {
-                x0 = new Complex(float.PositiveInfinity, 0);
-                x1 = new Complex(float.NegativeInfinity, 0);
-                x2 = new Complex(float.NegativeInfinity, 0);
+                x0 = new Complex(float.NegativeInfinity, 0);
+                x1 = new Complex(float.PositiveInfinity, 0);
+                x2 = new Complex(float.PositiveInfinity, 0);
                 return;
             }
             if (r == float.PositiveInfinity)
@@ -101,22 +101,23 @@ namespace Beltelio
                 if (r >= 0)
                 {
                     x0 = new Complex((float)Math.Pow(r, 1 / 3.0), 0);
-                    x1 = new Complex(-(float)Math.Pow(-r, 1 / 3.0), 0);
-                    x2 = new Complex(-(float)Math.Pow(-r, 1 / 3.0), 0);
+                    x1 = CreateMul(x0, new Complex(-0.5f, (float)Math.Sqrt(3) / 2));
+                    x2 = CreateMul(x0, new Complex(-0.5f, -(float)Math.Sqrt(3) / 2));
                     return;
                 }
                 if (r <= 0)
                 {
-                    x0 = new Complex(0, (float)Math.Pow(-r, 1 / 3.0));
-                    x1 = new Complex(0, -(float)Math.Pow(-r, 1 / 3.0));
-                    x2 = new Complex(0, -(float)Math.Pow(-r, 1 / 3.0));
+                    x0 = new Complex(-(float)Math.Pow(-r, 1 / 3.0), 0);
+                    x1 = CreateMul(x0, new Complex(-0.5f, (float)Math.Sqrt(3) / 2));
+                    x2 = CreateMul(x0, new Complex(-0.5f, -(float)Math.Sqrt(3) / 2));
                     return;
                 }
             }
             var nrm = (float)Math.Sqrt(r * r + i * i);
-            // nrm is 0 only when both parts are 0. The guard avoids 0/0 producing NaN parts.
+            // nrm is 0 only when both parts are 0. The root takes the cube root of nrm and a third of
+            // the angle.
             var nr = nrm != 0 ?
-                new Complex((float)Math.Pow(nrm, 1 / 3.0) * r / nrm, (float)Math.Pow(nrm, 1 / 3.0) * i / nrm) :
+                new Complex((float)(Math.Pow(nrm, 1 / 3.0) * Math.Cos(Math.Atan2(i, r) / 3)), (float)(Math.Pow(nrm, 1 / 3.0) * Math.Sin(Math.Atan2(i, r) / 3))) :
                 new Complex(0);
 
             const double Pi = 3.14159265358979323846;
@@ -133,7 +134,7 @@ namespace Beltelio
         {
             if (r == Mathf.NegativeInfinity)
             {
-                x = new Complex(float.PositiveInfinity, 0);
+                x = new Complex(float.NegativeInfinity, 0);
                 return;
             }
             if (r == float.PositiveInfinity)
@@ -150,13 +151,13 @@ namespace Beltelio
                 }
                 if (r <= 0)
                 {
-                    x = new Complex(0, (float)Math.Pow(-r, 1 / 3.0));
+                    x = new Complex(-(float)Math.Pow(-r, 1 / 3.0), 0);
                     return;
                 }
             }
             var nrm = (float)Math.Sqrt(r * r + i * i);
             var nr = nrm != 0 ?
-                new Complex((float)Math.Pow(nrm, 1 / 3.0) * r / nrm, (float)Math.Pow(nrm, 1 / 3.0) * i / nrm) :
+                new Complex((float)(Math.Pow(nrm, 1 / 3.0) * Math.Cos(Math.Atan2(i, r) / 3)), (float)(Math.Pow(nrm, 1 / 3.0) * Math.Sin(Math.Atan2(i, r) / 3))) :
                 new Complex(0);
 
             x = nr;

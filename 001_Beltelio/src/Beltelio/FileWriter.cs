@@ -28,36 +28,38 @@ namespace Beltelio
 			item.bytes = bytes;
 			item.onComplete = onComplete;
 			queue.Enqueue(item);
-			Process();
+			if (queue.Count == 1)
+			{
+				Process();
+			}
 		}
 
 		public static async void LoadBinaryAsync(string path, Action<byte[], System.Exception> onComplete)
 		{
 			Exception ex = null;
+			byte[] bytes = null;
 			try
 			{
 				using (var fs = new FileStream(path, FileMode.Open))
 				{
-					var bytes = new byte[fs.Length];
+					bytes = new byte[fs.Length];
 					await fs.ReadAsync(bytes, 0, (int)fs.Length);
-
-					onComplete(bytes, null);
-					return;
 				}
 			}
 			catch (Exception e)
 			{
 				ex = e;
+				bytes = null;
 			}
 
-			onComplete(null, ex);
+			onComplete(bytes, ex);
 		}
 
 		private async void Process()
 		{
 			if (queue.Count > 0)
 			{
-				var item = queue.Dequeue();
+				var item = queue.Peek();
 
 				Exception ex = null;
 				try
@@ -73,6 +75,8 @@ namespace Beltelio
 					ex = e;
 				}
 				item.onComplete(ex);
+				queue.Dequeue();
+				Process();
 			}
 		}
 	}

@@ -338,7 +338,7 @@ namespace Beltelio.HyperCasual
                     new Parameter(FirebaseAnalytics.ParameterLevel, 0),
                     new Parameter(FirebaseAnalytics.ParameterSuccess, 1),
                     new Parameter("timestamp", System.DateTime.Now.ToString()),
-                    new Parameter("total_play_time", TotalPlayTime),
+                    new Parameter("total_play_time", saveData.totalPlayTime),
                     new Parameter("frame_count", frameDelta),
                     new Parameter("avg_fps" , frameDelta / (float)(System.DateTime.Now.Subtract(levelStartTime).TotalSeconds) )
                 }
@@ -675,7 +675,10 @@ namespace Beltelio.HyperCasual
 
             renderScale = newScale;
 
-            Application.targetFrameRate = refreshRate;
+            if (refreshRate != resolutionSettings.urpAssets.Length && refreshRate > 0)
+            {
+                Application.targetFrameRate = refreshRate;
+            }
 
             Debug.Log($"[SystemService.UpdateResolution] updated DPI:{dpi} RenderScale:{renderScale}");
         }
@@ -728,7 +731,7 @@ namespace Beltelio.HyperCasual
 
             renderScale = UpdateResolution(saveData.urpDpi, saveData.msaa);
 
-            bool isInChina = HasChineseChar(Application.systemLanguage.ToString()) || PlayerPrefs.GetString("UdpAppS2SegToken").Contains("CN");
+            bool isInChina = Application.systemLanguage.ToString().StartsWith("Chinese") || PlayerPrefs.GetString("UdpAppS2SegToken").Contains("CN");
 
             InitializeFirebase(isInChina);
 
