@@ -96,20 +96,25 @@ namespace Beltelio
                 x2 = new Complex(float.NegativeInfinity, 0);
                 return;
             }
+            const double Pi = 3.14159265358979323846;
+            // The unit roots at 120° and 240°. Multiplying by them rotates a root by those angles.
+            var threeRttOne0 = new Complex((float)Math.Cos(2 * Pi / 3), (float)Math.Sin(2 * Pi / 3));
+            var threeRttOne1 = new Complex((float)Math.Cos(2 * Pi * 2 / 3), (float)Math.Sin(2 * Pi * 2 / 3));
+
             if (i == 0)
             {
                 if (r >= 0)
                 {
                     x0 = new Complex((float)Math.Pow(r, 1 / 3.0), 0);
-                    x1 = CreateMul(x0, new Complex(-0.5f, (float)Math.Sqrt(3) / 2));
-                    x2 = CreateMul(x0, new Complex(-0.5f, -(float)Math.Sqrt(3) / 2));
+                    x1 = CreateMul(threeRttOne0, x0);
+                    x2 = CreateMul(threeRttOne1, x0);
                     return;
                 }
                 if (r <= 0)
                 {
                     x0 = new Complex(-(float)Math.Pow(-r, 1 / 3.0), 0);
-                    x1 = CreateMul(x0, new Complex(-0.5f, (float)Math.Sqrt(3) / 2));
-                    x2 = CreateMul(x0, new Complex(-0.5f, -(float)Math.Sqrt(3) / 2));
+                    x1 = CreateMul(threeRttOne0, x0);
+                    x2 = CreateMul(threeRttOne1, x0);
                     return;
                 }
             }
@@ -119,11 +124,6 @@ namespace Beltelio
             var nr = nrm != 0 ?
                 new Complex((float)(Math.Pow(nrm, 1 / 3.0) * Math.Cos(Math.Atan2(i, r) / 3)), (float)(Math.Pow(nrm, 1 / 3.0) * Math.Sin(Math.Atan2(i, r) / 3))) :
                 new Complex(0);
-
-            const double Pi = 3.14159265358979323846;
-            // The unit roots at 120° and 240°. Multiplying by them rotates nr by those angles.
-            var threeRttOne0 = new Complex((float)Math.Cos(2 * Pi / 3), (float)Math.Sin(2 * Pi / 3));
-            var threeRttOne1 = new Complex((float)Math.Cos(2 * Pi * 2 / 3), (float)Math.Sin(2 * Pi * 2 / 3));
 
             x0 = nr;
             x1 = CreateMul(threeRttOne0, nr);
