@@ -23,8 +23,7 @@ namespace Firebase.Analytics
     {
         public const string EventLevelStart = "level_start";
         public const string EventLevelEnd = "level_end";
-        public const string EventPostScore = "post_score";
-        public const string EventLogin = "login";
+        public const string EventAdImpression = "ad_impression";
         public const string ParameterCharacter = "character";
         public const string ParameterLevel = "level";
         public const string ParameterSuccess = "success";

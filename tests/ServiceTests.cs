@@ -53,12 +53,12 @@ public class ServiceTests
         Service.StartCoroutine(Service.CoShowInterstitial());
         Service.StartCoroutine(Service.CoShowInterstitial());
         game.Run("frames 2");
-        Assert.Contains("[Analytics] post_score type=0, count=2", game.Output);
+        Assert.Contains("[Analytics] ad_impression type=0, count=2", game.Output);
         Service.StartCoroutine(Service.CoShowRewarded());
         game.Run("frames 2");
         var output = game.Output;
         Assert.Contains("[MAX] REWARDED ad rewarded shown", output);
-        Assert.Contains("[Analytics] login type=1, count=1", output);
+        Assert.Contains("[Analytics] ad_impression type=1, count=1", output);
         Assert.True(Service.LastRewardedReceived);
     }
 

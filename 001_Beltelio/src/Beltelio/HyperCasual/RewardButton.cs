@@ -64,12 +64,14 @@ namespace Beltelio.HyperCasual
                     soundManager.Play(soundName);
                 }
 
-                movieIcon.SetAlpha(Mathf.Min(movieIcon.color.a + deltaTime, 1f));
+                var movieIconAlpha = Mathf.Min(movieIcon.color.a + deltaTime, 1f);
+                movieIcon.SetAlpha(movieIconAlpha);
                 baseImage.color = rewardedReady ? originalBaseColor : originalBaseColor * inactiveColorTint;
 
                 if (!gm)
                 {
                     movieIcon.color = rewardedReady ? originalMovieIconColor : originalMovieIconColor * inactiveColorTint;
+                    movieIcon.SetAlpha(Mathf.Min(movieIconAlpha, movieIcon.color.a));
 
                     if (loadingIcon != null)
                     {

@@ -575,7 +575,7 @@ namespace Beltelio.HyperCasual
             saveData.interstitialCount += 1;
 
             FirebaseAnalytics.LogEvent(
-                FirebaseAnalytics.EventPostScore,
+                FirebaseAnalytics.EventAdImpression,
                 new[] {
                     new Parameter("type", (int)AdType.Interstitial),
                     new Parameter("count", saveData.interstitialCount),
@@ -590,7 +590,7 @@ namespace Beltelio.HyperCasual
             saveData.rewardedCount += 1;
 
             FirebaseAnalytics.LogEvent(
-                FirebaseAnalytics.EventLogin,
+                FirebaseAnalytics.EventAdImpression,
                 new[] {
                     new Parameter("type", (int)AdType.Rewarded),
                     new Parameter("count", saveData.rewardedCount),
