@@ -37,7 +37,7 @@ public class MainUi : MonoBehaviour {
 
 		instruction.ManualStart();
 
-		vibrationButton.ManunalStart( vibrator.VibrationEnabled, vibrator.HasVibrator, vibrator.SetEnableVibration );
+		vibrationButton.ManualStart( vibrator.VibrationEnabled, vibrator.HasVibrator, vibrator.SetEnableVibration );
 
 		Show();
 		HideBlackFrame();

@@ -21,7 +21,7 @@ namespace Beltelio.HyperCasual
 
         private bool on;
 
-        public void ManunalStart(bool initialState, bool visible, System.Action<bool> onChange)
+        public void ManualStart(bool initialState, bool visible, System.Action<bool> onChange)
         {
             this.on = initialState;
 
