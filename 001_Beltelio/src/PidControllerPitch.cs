@@ -26,18 +26,18 @@ internal class PidControllerPitch
 	/// </summary>
 	public Vector3 Update(Quaternion q, Vector3 forwardWorld, float deltaTime)
 	{
-		float num2 = Vector3.Dot(Vector3.Cross(q.ForwardVector(), forwardWorld), q * Vector3.right);
-		while (num2 > 3.1415926535897931)
+		float error = Vector3.Dot(Vector3.Cross(q.ForwardVector(), forwardWorld), q * Vector3.right);
+		while (error > Math.PI)
 		{
-			num2 -= 6.2831855f;
+			error -= 6.2831855f;
 		}
-		while (num2 < -3.1415926535897931)
+		while (error < -Math.PI)
 		{
-			num2 += 6.2831855f;
+			error += 6.2831855f;
 		}
 		// Error and result are negated around the inner controller, as in roll.
-		float num3 = -this.innerController.Update(-(float)num2, deltaTime);
-		return q * Vector3.right * (float)Math.Max(Math.Min(num3, 3.1415926535897931), -3.1415926535897931);
+		float output = -this.innerController.Update(-error, deltaTime);
+		return q * Vector3.right * (float)Math.Max(Math.Min(output, Math.PI), -Math.PI);
 	}
 
 	public void ResetError()

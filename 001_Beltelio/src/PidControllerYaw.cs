@@ -25,17 +25,17 @@ internal class PidControllerYaw
 		// Flattened so only horizontal heading counts. A straight-up target gives zero error.
 		forwardWorld.y = 0f;
 		// Only the horizontal components affect this y value. Its sign picks the turn direction.
-		float num2 = Vector3.Cross(q.ForwardVector(), forwardWorld).y;
-		while (num2 > 3.1415926535897931)
+		float error = Vector3.Cross(q.ForwardVector(), forwardWorld).y;
+		while (error > Math.PI)
 		{
-			num2 -= 6.2831855f;
+			error -= 6.2831855f;
 		}
-		while (num2 < -3.1415926535897931)
+		while (error < -Math.PI)
 		{
-			num2 += 6.2831855f;
+			error += 6.2831855f;
 		}
-		float num3 = this.innerController.Update(num2, deltaTime);
-		return Vector3.up * (float)Math.Max(Math.Min(num3, 3.1415926535897931), -3.1415926535897931);
+		float output = this.innerController.Update(error, deltaTime);
+		return Vector3.up * (float)Math.Max(Math.Min(output, Math.PI), -Math.PI);
 	}
 
 	public void ResetError()
