@@ -15,7 +15,7 @@ namespace Beltelio
         public Complex(float r) { this.r = r; this.i = 0; }
         public Complex(float r, float i) { this.r = r; this.i = i; }
 
-        public static Complex CreateConjucate(in Complex a) { return new Complex(a.r, -a.i); }
+        public static Complex CreateConjugate(in Complex a) { return new Complex(a.r, -a.i); }
         public static Complex CreateAdd(in Complex a, in Complex b) { return new Complex(a.r + b.r, a.i + b.i); }
         /// <summary>
         /// Example: (1+2i)(3+4i) = (3-8) + (6+4)i = -5+10i.
@@ -71,8 +71,8 @@ namespace Beltelio
             // 1, giving 2+i. The sign of i carries into the root.
             var nrm = (float)Math.Sqrt(r * r + i * i);
             z.r = (float)Math.Sqrt((nrm + r) / 2);
-            var ad = i < 0 ? -1 : 1;
-            z.i = ad * (float)Math.Sqrt((nrm - r) / 2);
+            var sign = i < 0 ? -1 : 1;
+            z.i = sign * (float)Math.Sqrt((nrm - r) / 2);
 
             x0 = z;
             x1 = new Complex(-z.r, -z.i);
@@ -96,25 +96,24 @@ namespace Beltelio
                 x2 = new Complex(float.NegativeInfinity, 0);
                 return;
             }
-            const double Pi = 3.14159265358979323846;
             // The unit roots at 120° and 240°. Multiplying by them rotates a root by those angles.
-            var threeRttOne0 = new Complex((float)Math.Cos(2 * Pi / 3), (float)Math.Sin(2 * Pi / 3));
-            var threeRttOne1 = new Complex((float)Math.Cos(2 * Pi * 2 / 3), (float)Math.Sin(2 * Pi * 2 / 3));
+            var unitRoot120 = new Complex((float)Math.Cos(2 * Math.PI / 3), (float)Math.Sin(2 * Math.PI / 3));
+            var unitRoot240 = new Complex((float)Math.Cos(2 * Math.PI * 2 / 3), (float)Math.Sin(2 * Math.PI * 2 / 3));
 
             if (i == 0)
             {
                 if (r >= 0)
                 {
                     x0 = new Complex((float)Math.Pow(r, 1 / 3.0), 0);
-                    x1 = CreateMul(threeRttOne0, x0);
-                    x2 = CreateMul(threeRttOne1, x0);
+                    x1 = CreateMul(unitRoot120, x0);
+                    x2 = CreateMul(unitRoot240, x0);
                     return;
                 }
                 if (r <= 0)
                 {
                     x0 = new Complex(-(float)Math.Pow(-r, 1 / 3.0), 0);
-                    x1 = CreateMul(threeRttOne0, x0);
-                    x2 = CreateMul(threeRttOne1, x0);
+                    x1 = CreateMul(unitRoot120, x0);
+                    x2 = CreateMul(unitRoot240, x0);
                     return;
                 }
             }
@@ -126,8 +125,8 @@ namespace Beltelio
                 new Complex(0);
 
             x0 = nr;
-            x1 = CreateMul(threeRttOne0, nr);
-            x2 = CreateMul(threeRttOne1, nr);
+            x1 = CreateMul(unitRoot120, nr);
+            x2 = CreateMul(unitRoot240, nr);
         }
 
         public void CubicRoot(out Complex x)
