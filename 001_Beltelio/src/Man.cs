@@ -88,13 +88,13 @@ public class Man : MonoBehaviour
 		// each other apart.
 		foreach (Rigidbody rigidbody in this.rigidbodies)
 		{
-			Collider component = rigidbody.GetComponent<Collider>();
+			Collider collider = rigidbody.GetComponent<Collider>();
 			for (int j = 0; j < this.rigidbodies.Length; j++)
 			{
-				Collider component2 = this.rigidbodies[j].GetComponent<Collider>();
-				if (component != null && component2 != null)
+				Collider otherCollider = this.rigidbodies[j].GetComponent<Collider>();
+				if (collider != null && otherCollider != null)
 				{
-					Physics.IgnoreCollision(component, component2);
+					Physics.IgnoreCollision(collider, otherCollider);
 				}
 			}
 		}

@@ -297,10 +297,9 @@ public class Player : MonoBehaviour
 
 	private void EquipHelmet(Helmet prefab)
 	{
-		Helmet helmet = this.helmet;
-		if (helmet)
+		if (this.helmet)
 		{
-			helmet.gameObject.SetActive(false);
+			this.helmet.gameObject.SetActive(false);
 		}
 		this.helmet = UnityEngine.Object.Instantiate<Helmet>(prefab, this.man.Parts.Head.transform);
 	}

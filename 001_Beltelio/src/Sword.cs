@@ -49,14 +49,9 @@ public class Sword : MonoBehaviour
 
 	public void SetBladeMaterial(Material bladeMaterial)
 	{
-		Renderer[] array = this.bladeRenderers;
-		int i = 0;
-		int num = array.Length;
-		while (i != num)
+		foreach (Renderer renderer in this.bladeRenderers)
 		{
-			Renderer renderer = array[i];
 			renderer.sharedMaterial = bladeMaterial;
-			i++;
 		}
 	}
 
@@ -99,37 +94,35 @@ public class Sword : MonoBehaviour
 
 	public static bool IsDamageContact(Collision collision, Player owner)
 	{
-		bool result;
 		if (Sword.IsBladeContact(collision) && Sword.GetSword(collision.collider).owner != owner)
 		{
 			if (Sword.GetSword(collision.collider).owner != null && Sword.GetSword(collision.collider).owner.Dead)
 			{
-				result = true;
+				return true;
 			}
 			else
 			{
 				if (Sword.GetSword(collision.collider).owner != null && Sword.GetSword(collision.collider).owner.MainHp <= 0f)
 				{
-					result = true;
+					return true;
 				}
 				else
 				{
 					if (Sword.GetSword(collision.collider).owner != null && !Sword.GetSword(collision.collider).owner.HasSword)
 					{
-						result = true;
+						return true;
 					}
 					else
 					{
-						result = ((!(Player.GetOwner(collision.rigidbody) != null)) ? (Vector3.Dot(collision.contacts[0].normal, Vector3.up) < 0.5f) : (Player.GetOwner(collision.rigidbody) == owner));
+						return ((!(Player.GetOwner(collision.rigidbody) != null)) ? (Vector3.Dot(collision.contacts[0].normal, Vector3.up) < 0.5f) : (Player.GetOwner(collision.rigidbody) == owner));
 					}
 				}
 			}
 		}
 		else
 		{
-			result = false;
+			return false;
 		}
-		return result;
 	}
 
 	public static bool IsBladeContact(Collision collision)
@@ -139,17 +132,12 @@ public class Sword : MonoBehaviour
 
 	public static Sword GetSword(Collider collider)
 	{
-		Rigidbody component = collider.GetComponent<Rigidbody>();
-		Sword result;
-		if (component)
+		Rigidbody rigidbody = collider.GetComponent<Rigidbody>();
+		if (rigidbody)
 		{
-			result = component.GetComponent<Sword>();
+			return rigidbody.GetComponent<Sword>();
 		}
-		else
-		{
-			result = collider.GetComponentInParent<Sword>();
-		}
-		return result;
+		return collider.GetComponentInParent<Sword>();
 	}
 
 	[SerializeField]
