@@ -101,10 +101,10 @@ namespace Beltelio
 			}
 
 			// keyで暗号化
-			var keyt = System.Text.Encoding.UTF8.GetBytes(key);
+			var keyBytes = System.Text.Encoding.UTF8.GetBytes(key);
 			for (int i = 0; i < encrypted.Length; ++i)
 			{
-				encrypted[i] ^= keyt[i % keyt.Length];
+				encrypted[i] ^= keyBytes[i % keyBytes.Length];
 			}
 
 			// 暗号化バイト列を返す
@@ -126,7 +126,7 @@ namespace Beltelio
 		public static string Decrypt(byte[] encrypted, string key)
 		{
 			// keyで復号化
-			var keyt = new System.Text.UTF8Encoding().GetBytes(key);
+			var keyBytes = new System.Text.UTF8Encoding().GetBytes(key);
 			var bytes = new byte[encrypted.Length];
 
 			// hash生成
@@ -135,7 +135,7 @@ namespace Beltelio
 			int i = 0;
 			for (i = 0; i < encrypted.Length; ++i)
 			{
-				var k = keyt[i % keyt.Length];
+				var k = keyBytes[i % keyBytes.Length];
 				bytes[i] = (byte)(encrypted[i] ^ k ^ (byte)(hash >> ((i % 4) * 8)));
 				hash = UpdateHash(hash, bytes[i]);
 			}
